@@ -11,7 +11,7 @@ public class Program {
 		run(buildPlayer(args.Length > 0 ? args[0] : "Breathing"), args.Length > 1 ? float.Parse(args[1]) : 30f);
 	}
 
-	//the player as the scene holds it, beside the camera rig that CameraControl finds
+	//the player as the scene holds it, beside the rig that CameraControl finds
 	public static GameObject buildPlayer(string breathing) {
 		new GameObject("OVRCameraController").AddComponent<OVRCameraController>();
 		GameObject player = new GameObject("Player");

@@ -74,13 +74,15 @@ public class GameTests {
 	public void breathingRisesAboveTheThresholdAndSinksAtHalfTheRateAfterFiveSeconds() {
 		//min 100, max 200: the threshold is 160
 		build("Breathing", string.Concat(Enumerable.Repeat("100\n200\n", 150)));
-		frames(250);
-		Assert.Equal(0f, y());
-		//.4*(200 - 160)/100 a second for a second
-		frames(50);
-		Assert.Equal(0.16f, y(), 3);
+		frames(100);
 		send("100\n");
-		//.5*.4*(100 - 160)/100
+		frames(150);
+		Assert.Equal(0f, y());
+		//.5*.4*(100 - 160)/100 a second for a second
+		frames(50);
+		Assert.Equal(-0.12f, y(), 3);
+		send("200\n");
+		//.4*(200 - 160)/100
 		frames(50);
 		Assert.Equal(0.04f, y(), 3);
 	}
