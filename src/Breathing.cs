@@ -67,7 +67,7 @@ public class Breathing : MonoBehaviour
 
 		// Threshold sits 60% of the way from min to max: min 100, max 200 gives 160. Readings
 		// above it make the shift positive, and readings below it make it negative.
-		offset = (max - min)*(float).6 + min;
+		offset = (max - min)*.6f + min;
 		
 		shift = .4f*(current_belt_value - offset)/100;
 		

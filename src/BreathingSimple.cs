@@ -62,10 +62,10 @@ public class BreathingSimple : MonoBehaviour
 			float previous_belt_value = TCPComm.belt_values[TCPComm.running_index-(int)initData.offset];
 			// A reading lower than the earlier one moves the player up. With scaling 10, previous
 			// 200 and current 180, the shift is 10*(1-0.9) = 1.
-			shift = ((float)initData.scaling)*(1 - current_belt_value/previous_belt_value);
+			shift = initData.scaling*(1 - current_belt_value/previous_belt_value);
 			
 			//restrict small movements up and down
-			if (Math.Abs(shift) < (float)initData.threshold) {
+			if (Math.Abs(shift) < initData.threshold) {
 				shift = 0;
 			}
 			
